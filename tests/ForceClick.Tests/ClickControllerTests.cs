@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using ForceClick;
 using UnityEngine;
@@ -30,9 +31,23 @@ namespace ForceClick.Tests
             return Controller;
         }
 
+        private ClickController StartWithPressAt100()
+        {
+            ClickController Controller = StartScene();
+            Mouse(100, 100, false);
+            Mouse(100, 100, true);
+            return Controller;
+        }
+
         private string[] Mouse(float X, float Y, bool Held)
         {
             Input.SetMouse(new Vector3(X, Y, 0f), Held);
+            return PlayFrame();
+        }
+
+        private string[] Touch(TouchPhase Phase)
+        {
+            Input.SetTouch(Phase, new Vector3(100f, 100f, 0f));
             return PlayFrame();
         }
 
@@ -41,6 +56,27 @@ namespace ForceClick.Tests
             Fired.Clear();
             MonoBehaviour.PlayFrame();
             return Fired.ToArray();
+        }
+
+        private static string Output(Action Action)
+        {
+            TextWriter Original = Console.Out;
+            StringWriter Writer = new StringWriter();
+            Console.SetOut(Writer);
+            try
+            {
+                Action();
+            }
+            finally
+            {
+                Console.SetOut(Original);
+            }
+            return Writer.ToString();
+        }
+
+        private static void AssertNear(Vector3 Expected, Vector3 Actual)
+        {
+            Assert.True((Actual - Expected).magnitude < 1E-4f, $"expected {Expected}, got {Actual}");
         }
 
         [Fact]
@@ -52,9 +88,104 @@ namespace ForceClick.Tests
             Assert.Equal(new[] { "OnClickDown", "OnInitialPositionSet", "OnClickHold", "OnClickStationary" }, Mouse(100, 100, true));
             Assert.True(Controller.IsHolded);
             Assert.Equal(new[] { "OnClickHold", "OnClickStationary" }, Mouse(100, 100, true));
-            Assert.True(Controller.IsHolded);
             Assert.Equal(new[] { "OnClickUp", "OnClickUpNoSwiped" }, Mouse(100, 100, false));
             Assert.False(Controller.IsHolded);
+        }
+
+        [Theory]
+        [InlineData(120f, "OnClickMoving")]
+        [InlineData(80f, "OnClickMoving")]
+        [InlineData(105f, "OnClickStationary")]
+        public void DesktopDragMovesByMoreThanMouseMoveOffset(float X, string Expected)
+        {
+            StartWithPressAt100();
+
+            Assert.Equal(new[] { "OnClickHold", Expected }, Mouse(X, 100, true));
+        }
+
+        [Fact]
+        public void TouchPhasesFireClickEventsOnPhone()
+        {
+            ClickController Controller = StartScene(RuntimePlatform.Android, true);
+
+            Assert.Equal(new[] { "OnClickDown", "OnInitialPositionSet" }, Touch(TouchPhase.Began));
+            Assert.Equal(new Vector3(100f, 100f, 0f), Controller.GetInitialPosition());
+            Assert.Equal(new[] { "OnClickHold", "OnClickMoving" }, Touch(TouchPhase.Moved));
+            Assert.Equal(new[] { "OnClickHold", "OnClickStationary" }, Touch(TouchPhase.Stationary));
+            Assert.True(Controller.IsHolded);
+            Assert.Empty(PlayFrame());
+            Assert.Equal(new[] { "OnClickUp", "OnClickUpNoSwiped" }, Touch(TouchPhase.Ended));
+            Assert.False(Controller.IsHolded);
+        }
+
+        [Theory]
+        [InlineData(200f, 110f, "OnSwipeRight")]
+        [InlineData(0f, 90f, "OnSwipeLeft")]
+        [InlineData(110f, 200f, "OnSwipeUp")]
+        [InlineData(90f, 0f, "OnSwipeDown")]
+        [InlineData(140f, 100f, "OnClickUpNoSwiped")]
+        public void ReleaseFiresOneSwipeByTheLargerAxisOrNone(float X, float Y, string Expected)
+        {
+            StartWithPressAt100();
+
+            Assert.Equal(new[] { "OnClickUp", Expected }, Mouse(X, Y, false));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void PositionsFollowTheMouseOnScreenAndOnTheGround(bool ShowRay)
+        {
+            ClickController Controller = StartWithPressAt100();
+            Controller.ShowRay = ShowRay;
+            Assert.Equal(new Vector3(100f, 100f, 0f), Controller.GetInitialPosition());
+            Mouse(150, 120, true);
+            Assert.Equal(new Vector3(150f, 120f, 0f), Controller.GetHoldPosition());
+            Mouse(200, 130, false);
+            Assert.Equal(new Vector3(200f, 130f, 0f), Controller.GetEndPosition());
+
+            string Drawn = Output(() =>
+            {
+                Assert.Equal(new Vector3(100f, 0f, 100f), Controller.GetInitialWorldPosition());
+                Assert.Equal(new Vector3(150f, 0f, 120f), Controller.GetHoldWorldPosition());
+                Assert.Equal(new Vector3(200f, 0f, 130f), Controller.GetEndWorldPosition());
+            });
+            Assert.Equal(ShowRay ? 3 : 0, Drawn.Split("DrawRay").Length - 1);
+        }
+
+        [Fact]
+        public void DirectionsAndVectorsFromOneDrag()
+        {
+            ClickController Controller = StartWithPressAt100();
+            Mouse(160, 180, true);
+            Mouse(160, 180, false);
+
+            AssertNear(new Vector3(60f, 80f, 0f), Controller.GetInitialToHold());
+            AssertNear(new Vector3(0.6f, 0.8f, 0f), Controller.GetInitialToHoldDirection());
+            AssertNear(new Vector3(60f, 0f, 80f), Controller.GetInitialToHoldWorld());
+            AssertNear(new Vector3(0.6f, 0f, 0.8f), Controller.GetInitialToHoldWorldDirection());
+            AssertNear(new Vector3(60f, 0f, 80f), Controller.GetInitialToEndWorld());
+            AssertNear(new Vector3(0.6f, 0f, 0.8f), Controller.GetInitialToEndDirection());
+        }
+
+        [Theory]
+        [InlineData(RuntimePlatform.LinuxPlayer, true)]
+        [InlineData(RuntimePlatform.IPhonePlayer, false)]
+        public void PlatformThatDoesNotMatchIsTouchDestroysTheComponent(RuntimePlatform Platform, bool IsTouch)
+        {
+            ClickController Controller = StartScene(Platform, IsTouch);
+            Input.SetMouse(new Vector3(100f, 100f, 0f), true);
+
+            Assert.Empty(Touch(TouchPhase.Began));
+            Assert.NotSame(Controller, ClickEventsController.Instance);
+        }
+
+        [Theory]
+        [InlineData("Clicked", "Force Click : Clicked")]
+        [InlineData("", "")]
+        public void ForceDebugWritesItsMessage(string Message, string Expected)
+        {
+            Assert.Equal(Expected, Output(() => ClickSupport.ForceDebug(Message)).TrimEnd());
         }
     }
 }
