@@ -93,14 +93,15 @@ namespace ForceClick.Tests
         }
 
         [Theory]
-        [InlineData(120f, "OnClickMoving")]
-        [InlineData(80f, "OnClickMoving")]
-        [InlineData(105f, "OnClickStationary")]
-        public void DesktopDragMovesByMoreThanMouseMoveOffset(float X, string Expected)
+        [InlineData(120f, 100f, "OnClickMoving")]
+        [InlineData(80f, 100f, "OnClickMoving")]
+        [InlineData(100f, 120f, "OnClickMoving")]
+        [InlineData(105f, 105f, "OnClickStationary")]
+        public void DesktopDragMovesByMoreThanMouseMoveOffset(float X, float Y, string Expected)
         {
             StartWithPressAt100();
 
-            Assert.Equal(new[] { "OnClickHold", Expected }, Mouse(X, 100, true));
+            Assert.Equal(new[] { "OnClickHold", Expected }, Mouse(X, Y, true));
         }
 
         [Fact]
@@ -132,12 +133,15 @@ namespace ForceClick.Tests
         }
 
         [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void PositionsFollowTheMouseOnScreenAndOnTheGround(bool ShowRay)
+        [InlineData(false, true)]
+        [InlineData(true, true)]
+        [InlineData(false, false)]
+        public void PositionsFollowTheMouseOnScreenAndOnTheGround(bool ShowRay, bool HasGround)
         {
             ClickController Controller = StartWithPressAt100();
             Controller.ShowRay = ShowRay;
+            Physics.HasGround = HasGround;
+            float WorldY = HasGround ? 0f : 10f; // without a hit, the point where the camera's ray starts
             Assert.Equal(new Vector3(100f, 100f, 0f), Controller.GetInitialPosition());
             Mouse(150, 120, true);
             Assert.Equal(new Vector3(150f, 120f, 0f), Controller.GetHoldPosition());
@@ -146,9 +150,9 @@ namespace ForceClick.Tests
 
             string Drawn = Output(() =>
             {
-                Assert.Equal(new Vector3(100f, 0f, 100f), Controller.GetInitialWorldPosition());
-                Assert.Equal(new Vector3(150f, 0f, 120f), Controller.GetHoldWorldPosition());
-                Assert.Equal(new Vector3(200f, 0f, 130f), Controller.GetEndWorldPosition());
+                Assert.Equal(new Vector3(100f, WorldY, 100f), Controller.GetInitialWorldPosition());
+                Assert.Equal(new Vector3(150f, WorldY, 120f), Controller.GetHoldWorldPosition());
+                Assert.Equal(new Vector3(200f, WorldY, 130f), Controller.GetEndWorldPosition());
             });
             Assert.Equal(ShowRay ? 3 : 0, Drawn.Split("DrawRay").Length - 1);
         }

@@ -267,7 +267,7 @@ namespace ForceClick
                 return RaycastHit.point;
             }
             
-            return Point;
+            return Ray.origin;
         }
         /// <summary>
         /// Returns direction value from initial click to end click as Vector3
@@ -370,11 +370,11 @@ namespace ForceClick
 
         private bool IsMouseMoved() //Only For Desktop
         {
-            if (Input.GetAxis("Mouse X") < -MouseMoveOffset)
+            if (Input.GetAxis("Mouse X") < -MouseMoveOffset || Input.GetAxis("Mouse Y") < -MouseMoveOffset)
             {
                 return true;
             }
-            if (Input.GetAxis("Mouse X") > MouseMoveOffset)
+            if (Input.GetAxis("Mouse X") > MouseMoveOffset || Input.GetAxis("Mouse Y") > MouseMoveOffset)
             {
                 return true;
             }
