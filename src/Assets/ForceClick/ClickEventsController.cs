@@ -26,7 +26,7 @@ namespace ForceClick
 
         public Camera ThisCamera { get; set; }
         public static ClickEventsController Instance { get; private set; }
-        private int NotRaycastableLayer = -5;
+        private int NotRaycastableLayer = Physics.DefaultRaycastLayers;
 
         #region Click Actions
 
