@@ -26,7 +26,7 @@ namespace ForceClick
 
         public Camera ThisCamera { get; set; }
         public static ClickEventsController Instance { get; private set; }
-        private int NotRaycastableLayer = Physics.DefaultRaycastLayers;
+        private int RaycastableLayers = Physics.DefaultRaycastLayers;
 
         #region Click Actions
 
@@ -262,7 +262,7 @@ namespace ForceClick
                 Debug.DrawRay(Ray.origin, Ray.direction * 1000f, Color.blue, 0.1f, true);
             }
 
-            if (Physics.Raycast(Ray, out RaycastHit RaycastHit, Mathf.Infinity, NotRaycastableLayer))
+            if (Physics.Raycast(Ray, out RaycastHit RaycastHit, Mathf.Infinity, RaycastableLayers))
             {
                 return RaycastHit.point;
             }
